@@ -8,8 +8,9 @@ cd "$(dirname "$0")"
 dotnet build src
 dotnet build stubs
 mkdir -p .run/tmp
-trap 'kill $(jobs -p) 2>/dev/null; wait' EXIT
+trap 'kill $(jobs -p) $(cat .run/stub.pid) 2>/dev/null; wait' EXIT
 dotnet stubs/bin/Debug/net10.0/MemberServerStub.dll > .run/stub.log 2>&1 &
+echo $! > .run/stub.pid
 fastcgi-mono-server4 /applications=/:"$PWD/src/" /socket=tcp:127.0.0.1:9000 > .run/fastcgi.log 2>&1 &
 nginx -p "$PWD/" -e .run/nginx-error.log -c host/nginx.conf &
 for i in $(seq 120); do

@@ -15,7 +15,7 @@ namespace CYUnifiedPosService.Controllers.POS
 	/// <summary>
 	/// Every action below follows the same pattern: parse the request, call the matching lpsvip
 	/// method, map its result to a code, then log the elapsed time. Code "0" means success, "-1"
-	/// means parse or relay failure, and "2002" means an exception outside the relay call.
+	/// means a parse failure or a refusal from the server, and "2002" means an exception.
 	/// </summary>
 	[RoutePrefix("cyapi/pos/lpsvip")]
     public class lpsvipController : BaseController
@@ -37,8 +37,8 @@ namespace CYUnifiedPosService.Controllers.POS
             ResultInfo<object> resultInfo = new ResultInfo<object>();
             MsgInfo msgInfo = null;
             Res_query obj_return = null;
-            // bo_ret starts false, so any path that skips the relay call or throws ends up in the
-            // failure branch below.
+            // bo_ret starts false, so any path that skips the relay call ends up in the failure
+            // branch below.
             bool bo_ret = false;
             try
             {
@@ -49,8 +49,7 @@ namespace CYUnifiedPosService.Controllers.POS
                 if (msgInfo == null)
                 {
                     // This inner catch keeps a relay exception from reaching the outer handler.
-                    // Because bo_ret is still false, the failure branch below then runs and
-                    // overwrites this code with "-1".
+                    // The failure branch below then leaves its "2002" as it is.
                     try
                     {
                         bo_ret = lpsvip.profileProc(req_obj, ref obj_return, ref msgInfo);
@@ -65,7 +64,7 @@ namespace CYUnifiedPosService.Controllers.POS
 
                 // A false result with no msgInfo still yields a message, so Msg is never left
                 // empty on failure.
-                if (bo_ret == false)
+                if (bo_ret == false && resultInfo.Code != "2002")
                 {
                     resultInfo.Code = "-1";
                     if (msgInfo != null)
@@ -73,7 +72,7 @@ namespace CYUnifiedPosService.Controllers.POS
                     else
                         resultInfo.Msg = "失败";
                 }
-                else
+                else if (bo_ret)
                 {
                     // Data is set only on success, so failed responses carry a null Data.
                     resultInfo.Code = "0";
@@ -114,13 +113,13 @@ namespace CYUnifiedPosService.Controllers.POS
             bool bo_ret = false;
             try
             {
-                // Payment has no retry here. A relay exception returns "-1" once, and any repeat
+                // Payment has no retry here. A relay exception returns "2002" once, and any repeat
                 // is up to the caller.
                 Req_payment req_obj = GetParamObject<Req_payment>(relativeUrl, false, out msgInfo, true, true);
                 if (msgInfo == null)
                 {
                     // An exception thrown during the payment relay is logged with its message. The
-                    // response then falls through to code "-1" with msgInfo's text or "失败".
+                    // response then carries code "2002".
                     try
                     {
                         bo_ret = lpsvip.payment(req_obj, ref obj_return, ref msgInfo);
@@ -133,7 +132,7 @@ namespace CYUnifiedPosService.Controllers.POS
                     }
                 }
 
-                if (bo_ret == false)
+                if (bo_ret == false && resultInfo.Code != "2002")
                 {
                     resultInfo.Code = "-1";
                     if (msgInfo != null)
@@ -141,7 +140,7 @@ namespace CYUnifiedPosService.Controllers.POS
                     else
                         resultInfo.Msg = "失败";
                 }
-                else
+                else if (bo_ret)
                 {
                     resultInfo.Code = "0";
 
@@ -181,8 +180,7 @@ namespace CYUnifiedPosService.Controllers.POS
                 Req_refund req_obj = GetParamObject<Req_refund>(relativeUrl, false, out msgInfo, true, true);
                 if (msgInfo == null)
                 {
-                    // A refund exception is logged and then reported as "-1", because bo_ret
-                    // remains false after the catch.
+                    // A refund exception is logged and then reported as "2002".
                     try
                     {
                         bo_ret = lpsvip.refund(req_obj, ref obj_return, ref msgInfo);
@@ -195,7 +193,7 @@ namespace CYUnifiedPosService.Controllers.POS
                     }
                 }
 
-                if (bo_ret == false)
+                if (bo_ret == false && resultInfo.Code != "2002")
                 {
                     resultInfo.Code = "-1";
                     if (msgInfo != null)
@@ -203,7 +201,7 @@ namespace CYUnifiedPosService.Controllers.POS
                     else
                         resultInfo.Msg = "失败";
                 }
-                else
+                else if (bo_ret)
                 {
                     resultInfo.Code = "0";
 
@@ -243,7 +241,7 @@ namespace CYUnifiedPosService.Controllers.POS
                 Req_consume req_obj = GetParamObject<Req_consume>(relativeUrl, false, out msgInfo, true, true);
                 if (msgInfo == null)
                 {
-                    // A consume exception is logged and ends in code "-1", not "2002".
+                    // A consume exception is logged and ends in code "2002", not "-1".
                     try
                     {
                         bo_ret = lpsvip.consume(req_obj, ref obj_return, ref msgInfo);
@@ -256,7 +254,7 @@ namespace CYUnifiedPosService.Controllers.POS
                     }
                 }
 
-                if (bo_ret == false)
+                if (bo_ret == false && resultInfo.Code != "2002")
                 {
                     resultInfo.Code = "-1";
                     if (msgInfo != null)
@@ -264,7 +262,7 @@ namespace CYUnifiedPosService.Controllers.POS
                     else
                         resultInfo.Msg = "失败";
                 }
-                else
+                else if (bo_ret)
                 {
                     resultInfo.Code = "0";
 
@@ -304,8 +302,7 @@ namespace CYUnifiedPosService.Controllers.POS
                 Req_voidConsume req_obj = GetParamObject<Req_voidConsume>(relativeUrl, false, out msgInfo, true, true);
                 if (msgInfo == null)
                 {
-                    // A void exception is logged and still reported as "-1" through the failure
-                    // branch.
+                    // A void exception is logged and reported as "2002".
                     try
                     {
                         bo_ret = lpsvip.voidConsume(req_obj, ref obj_return, ref msgInfo);
@@ -318,7 +315,7 @@ namespace CYUnifiedPosService.Controllers.POS
                     }
                 }
 
-                if (bo_ret == false)
+                if (bo_ret == false && resultInfo.Code != "2002")
                 {
                     resultInfo.Code = "-1";
                     if (msgInfo != null)
@@ -326,7 +323,7 @@ namespace CYUnifiedPosService.Controllers.POS
                     else
                         resultInfo.Msg = "失败";
                 }
-                else
+                else if (bo_ret)
                 {
                     resultInfo.Code = "0";
 
@@ -366,7 +363,7 @@ namespace CYUnifiedPosService.Controllers.POS
                 Req_inquiry req_obj = GetParamObject<Req_inquiry>(relativeUrl, false, out msgInfo, true, true);
                 if (msgInfo == null)
                 {
-                    // An inquiry exception is logged and ends as "-1" with the fallback message.
+                    // An inquiry exception is logged and ends as "2002".
                     try
                     {
                         bo_ret = lpsvip.inquiry(req_obj, ref obj_return, ref msgInfo);
@@ -379,7 +376,7 @@ namespace CYUnifiedPosService.Controllers.POS
                     }
                 }
 
-                if (bo_ret == false)
+                if (bo_ret == false && resultInfo.Code != "2002")
                 {
                     resultInfo.Code = "-1";
                     if (msgInfo != null)
@@ -387,7 +384,7 @@ namespace CYUnifiedPosService.Controllers.POS
                     else
                         resultInfo.Msg = "失败";
                 }
-                else
+                else if (bo_ret)
                 {
                     resultInfo.Code = "0";
 
@@ -427,7 +424,7 @@ namespace CYUnifiedPosService.Controllers.POS
                 Req_redeem req_obj = GetParamObject<Req_redeem>(relativeUrl, false, out msgInfo, true, true);
                 if (msgInfo == null)
                 {
-                    // A redeem exception is logged and reported as "-1".
+                    // A redeem exception is logged and reported as "2002".
                     try
                     {
                         bo_ret = lpsvip.redeem(req_obj, ref obj_return, ref msgInfo);
@@ -440,7 +437,7 @@ namespace CYUnifiedPosService.Controllers.POS
                     }
                 }
 
-                if (bo_ret == false)
+                if (bo_ret == false && resultInfo.Code != "2002")
                 {
                     resultInfo.Code = "-1";
                     if (msgInfo != null)
@@ -448,7 +445,7 @@ namespace CYUnifiedPosService.Controllers.POS
                     else
                         resultInfo.Msg = "失败";
                 }
-                else
+                else if (bo_ret)
                 {
                     resultInfo.Code = "0";
 
@@ -490,7 +487,7 @@ namespace CYUnifiedPosService.Controllers.POS
                 Req_redeem req_obj = GetParamObject<Req_redeem>(relativeUrl, false, out msgInfo, true, true);
                 if (msgInfo == null)
                 {
-                    // A reversal exception is logged and ends as "-1".
+                    // A reversal exception is logged and ends as "2002".
                     try
                     {
                         bo_ret = lpsvip.cancelRedeem(req_obj, ref obj_return, ref msgInfo);
@@ -503,7 +500,7 @@ namespace CYUnifiedPosService.Controllers.POS
                     }
                 }
 
-                if (bo_ret == false)
+                if (bo_ret == false && resultInfo.Code != "2002")
                 {
                     resultInfo.Code = "-1";
                     if (msgInfo != null)
@@ -511,7 +508,7 @@ namespace CYUnifiedPosService.Controllers.POS
                     else
                         resultInfo.Msg = "失败";
                 }
-                else
+                else if (bo_ret)
                 {
                     resultInfo.Code = "0";
 
@@ -551,7 +548,7 @@ namespace CYUnifiedPosService.Controllers.POS
                 Req_discount req_obj = GetParamObject<Req_discount>(relativeUrl, false, out msgInfo, true, true);
                 if (msgInfo == null)
                 {
-                    // A calculation exception is logged and reported as "-1".
+                    // A calculation exception is logged and reported as "2002".
                     try
                     {
                         bo_ret = lpsvip.discount(req_obj, ref obj_return, ref msgInfo);
@@ -564,7 +561,7 @@ namespace CYUnifiedPosService.Controllers.POS
                     }
                 }
 
-                if (bo_ret == false)
+                if (bo_ret == false && resultInfo.Code != "2002")
                 {
                     resultInfo.Code = "-1";
                     if (msgInfo != null)
@@ -572,7 +569,7 @@ namespace CYUnifiedPosService.Controllers.POS
                     else
                         resultInfo.Msg = "失败";
                 }
-                else
+                else if (bo_ret)
                 {
                     resultInfo.Code = "0";
 
@@ -614,7 +611,7 @@ namespace CYUnifiedPosService.Controllers.POS
                 Req_usageDiscount req_obj = GetParamObject<Req_usageDiscount>(relativeUrl, false, out msgInfo, true, true);
                 if (msgInfo == null)
                 {
-                    // A usage exception is logged and ends as "-1".
+                    // A usage exception is logged and ends as "2002".
                     try
                     {
                         bo_ret = lpsvip.usageDiscount(req_obj, ref obj_return, ref msgInfo);
@@ -627,7 +624,7 @@ namespace CYUnifiedPosService.Controllers.POS
                     }
                 }
 
-                if (bo_ret == false)
+                if (bo_ret == false && resultInfo.Code != "2002")
                 {
                     resultInfo.Code = "-1";
                     if (msgInfo != null)
@@ -635,7 +632,7 @@ namespace CYUnifiedPosService.Controllers.POS
                     else
                         resultInfo.Msg = "失败";
                 }
-                else
+                else if (bo_ret)
                 {
                     resultInfo.Code = "0";
                     resultInfo.Data = obj_return;
@@ -674,7 +671,7 @@ namespace CYUnifiedPosService.Controllers.POS
                 Req_usageDiscount req_obj = GetParamObject<Req_usageDiscount>(relativeUrl, false, out msgInfo, true, true);
                 if (msgInfo == null)
                 {
-                    // A cancellation exception is logged and reported as "-1".
+                    // A cancellation exception is logged and reported as "2002".
                     try
                     {
                         bo_ret = lpsvip.cancelDiscount(req_obj, ref obj_return, ref msgInfo);
@@ -687,7 +684,7 @@ namespace CYUnifiedPosService.Controllers.POS
                     }
                 }
 
-                if (bo_ret == false)
+                if (bo_ret == false && resultInfo.Code != "2002")
                 {
                     resultInfo.Code = "-1";
                     if (msgInfo != null)
@@ -695,7 +692,7 @@ namespace CYUnifiedPosService.Controllers.POS
                     else
                         resultInfo.Msg = "失败";
                 }
-                else
+                else if (bo_ret)
                 {
                     resultInfo.Code = "0";
                     resultInfo.Data = obj_return;

@@ -48,15 +48,14 @@ namespace CYUnifiedPosService.Controllers.POS
                     }
                     catch (Exception ex)
                     {
-                        // The "2002" set here is overwritten with "-1" below, because bo_ret stays
-                        // false.
+                        // The "2002" set here is kept, as the failure branch below skips it.
                         LogHelper.Error(relativeUrl, RequestId, "异常" + ex.Message);
                         resultInfo.Code = "2002";
                         resultInfo.Msg = "发生异常";
                     }
                 }
 
-                if (bo_ret == false)
+                if (bo_ret == false && resultInfo.Code != "2002")
                 {
                     resultInfo.Code = "-1";
                     if (msgInfo != null)
@@ -64,7 +63,7 @@ namespace CYUnifiedPosService.Controllers.POS
                     else
                         resultInfo.Msg = "失败";
                 }
-                else
+                else if (bo_ret)
                 {
                     resultInfo.Code = "0";
 
@@ -104,8 +103,7 @@ namespace CYUnifiedPosService.Controllers.POS
                 object req_obj = GetParamObject<object>(relativeUrl,  out msgInfo);
                 if (msgInfo == null)
                 {
-                    // A reversal exception is logged and then reported as "-1" through the failure
-                    // branch.
+                    // A reversal exception is logged and then reported as "2002".
                     try
                     {
                         bo_ret = lpsvip.UMPCancelVerify(req_obj, ref obj_return, ref msgInfo);
@@ -118,7 +116,7 @@ namespace CYUnifiedPosService.Controllers.POS
                     }
                 }
 
-                if (bo_ret == false)
+                if (bo_ret == false && resultInfo.Code != "2002")
                 {
                     resultInfo.Code = "-1";
                     if (msgInfo != null)
@@ -126,7 +124,7 @@ namespace CYUnifiedPosService.Controllers.POS
                     else
                         resultInfo.Msg = "失败";
                 }
-                else
+                else if (bo_ret)
                 {
                     resultInfo.Code = "0";
 
@@ -166,7 +164,7 @@ namespace CYUnifiedPosService.Controllers.POS
                 object req_obj = GetParamObject<object>(relativeUrl,  out msgInfo);
                 if (msgInfo == null)
                 {
-                    // A query exception is logged and results in "-1" with the fallback message.
+                    // A query exception is logged and results in "2002".
                     try
                     {
                         bo_ret = lpsvip.UMPQuery(req_obj, ref obj_return, ref msgInfo);
@@ -179,7 +177,7 @@ namespace CYUnifiedPosService.Controllers.POS
                     }
                 }
 
-                if (bo_ret == false)
+                if (bo_ret == false && resultInfo.Code != "2002")
                 {
                     resultInfo.Code = "-1";
                     if (msgInfo != null)
@@ -187,7 +185,7 @@ namespace CYUnifiedPosService.Controllers.POS
                     else
                         resultInfo.Msg = "失败";
                 }
-                else
+                else if (bo_ret)
                 {
                     resultInfo.Code = "0";
 

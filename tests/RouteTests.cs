@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.Text;
 using System.Text.Json;
 using Xunit;
@@ -43,6 +44,26 @@ public class RouteTests
         var data = Member2();
         Assert.Equal("李四", data.GetProperty("name").GetString());
         Assert.Equal("银卡", data.GetProperty("level").GetString());
+
+        // With the member and coupon server down, the relay exception answers "2002", not a refusal.
+        var root = Path.GetFullPath("../../../..", AppContext.BaseDirectory);
+        var pidFile = Path.Combine(root, ".run/stub.pid");
+        var stub = Process.GetProcessById(int.Parse(File.ReadAllText(pidFile)));
+        stub.Kill();
+        stub.WaitForExit();
+        try
+        {
+            Assert.Equal("2002", Post("lpsvip/profile", """{"cardNo":"8002","mobile":"13800000002","password":"654321"}""").GetProperty("Code").GetString());
+            Assert.Equal("2002", Post("umpvip/query", """{"cardNo":"8001"}""").GetProperty("Code").GetString());
+        }
+        finally
+        {
+            // Starts the stub again as run.sh does, and waits until it answers.
+            stub = Process.Start(new ProcessStartInfo("sh", "-c \"exec dotnet stubs/bin/Debug/net10.0/MemberServerStub.dll >> .run/stub.log 2>&1 </dev/null\"") { WorkingDirectory = root });
+            File.WriteAllText(pidFile, stub.Id.ToString());
+            for (var i = 0; i < 60 && Post("umpvip/query", """{"cardNo":"8001"}""").GetProperty("Code").GetString() != "0"; i++)
+                Thread.Sleep(500);
+        }
     }
 
     [Fact]
